@@ -44,8 +44,6 @@ namespace SelsaRo.AIF.MOM.MOMMessageFilter
         /// </summary>
         public override object Value
         {
-            // No Init override reads the environment element, so after loading from XML this stays
-            // at its initial empty string.
             get { return _sValue; }
         }
        
@@ -54,6 +52,26 @@ namespace SelsaRo.AIF.MOM.MOMMessageFilter
 
         #region public functions 
         #region IXMLNodeSerialization 成员
+
+        /// <summary>
+        /// 初始化函数
+        /// </summary>
+        /// <param name="node">变量XmlNode</param>
+        /// <returns></returns>
+        public override bool Init(XmlNode node)
+        {
+            // Fails when the base attributes are missing or there is no environment child.
+            if (base.Init(node))
+            {
+                XmlNode envNode = node.SelectSingleNode("environment");
+                if (envNode != null)
+                {
+                    _sValue = envNode.InnerText;
+                    return true;
+                }
+            }
+            return false;
+        }
 
         /// <summary>
         /// 转换为XML节点
