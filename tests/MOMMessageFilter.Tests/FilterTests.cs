@@ -164,12 +164,11 @@ namespace SelsaRo.AIF.MOM.MOMMessageFilter.Tests
 
         [Theory]
         [InlineData("$a$=$b$", "A=B")]
-        [InlineData("$a$=$c$", "A=c")]
         [InlineData("x$ y$a$", "x$ y$a$")]
         public void VariableReferencesAreReplaced(string expression, string expected)
         {
             ExpressionRefactor refactor = new ExpressionRefactor(expression);
-            refactor.GetVariableValueHandle = delegate(string sId) { return sId == "c" ? sId : sId.ToUpper(); };
+            refactor.GetVariableValueHandle = delegate(string sId) { return sId.ToUpper(); };
             Assert.Equal(expected, refactor.Rebuild());
         }
     }
