@@ -68,7 +68,7 @@ namespace SelsaRo.AIF.MOM.MOMMessageFilter
         public override object Value
 		{
 			// Each read performs the call again. Arguments follow the key order of the sorted
-			// list, which is string order of the "index" attribute, so "10" comes before "2". An
+			// list, which is numeric order of the "index" attribute. An
 			// entry that is not a Parameter passes null in its place.
 			get
 			{
@@ -108,9 +108,9 @@ namespace SelsaRo.AIF.MOM.MOMMessageFilter
 						Parameter param = new Parameter(_commonDataObj);
 						if (param.Init(n))
 						{
-							// Keys are the "index" attribute text. A repeated index makes
-							// SortedList.Add throw, and a missing attribute throws on the lookup.
-							_paramList.Add(n.Attributes["index"].Value,param);
+							// Keys are the numeric "index" values. A repeated index makes
+							// SortedList.Add throw.
+							_paramList.Add(param.Index,param);
 						}
 					}
 				}

@@ -50,7 +50,8 @@ namespace SelsaRo.AIF.MOM.MOMMessageFilter
             else
             {
                 // Any type other than XPath is handled as custom, and the raw inner XML of script
-                // is kept as a string. A missing script element throws.
+                // is kept as a string, which ToXmlNode writes back as XML. A missing script
+                // element throws.
                 _interpreter = new CustomInterpreter();
                 _script = node.SelectSingleNode("script").InnerXml;
             }
@@ -61,12 +62,11 @@ namespace SelsaRo.AIF.MOM.MOMMessageFilter
 		{
 			XmlElement xmlExpressionScript = dom.CreateElement("expression-script");
 			XmlElement xmlScript = dom.CreateElement("script");
-			// Custom scripts must be strings. Under XPath, a script that is not an XPath leaves
-			// the script element empty.
+			// Custom scripts must be strings of XML content. Under XPath, a script that is not an
+			// XPath leaves the script element empty.
 			if (_interpreter.Type == EnumInterpreterType.Custom)
 			{
-				XmlText t = dom.CreateTextNode((string)Script);
-				xmlScript.AppendChild(t);
+				xmlScript.InnerXml = (string)Script;
 			}
 			else if(_script!=null && _script is XPath)
 			{

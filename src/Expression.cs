@@ -19,6 +19,10 @@ namespace SelsaRo.AIF.MOM.MOMMessageFilter
         /// 表达式脚本
         /// </summary>
         private ExpScript _script;
+        /// <summary>
+        /// 编译后的脚本（变量已替换），原脚本保持不变
+        /// </summary>
+        private object _compiledScript;
 
         #endregion 
 
@@ -71,6 +75,7 @@ namespace SelsaRo.AIF.MOM.MOMMessageFilter
         /// <returns>是否正确</returns>
         private bool Compile()
         {
+            _compiledScript = _script.Script;
             // Without variables the script runs as written and Compile always succeeds.
             if (_variables != null && _variables.Count > 0)
             {
@@ -91,13 +96,12 @@ namespace SelsaRo.AIF.MOM.MOMMessageFilter
                         // 创建新的表达字符串
                         string sNewExpress = expRefactor.Rebuild();
 
-                        // 覆盖原表达式
+                        // 生成新表达式，原表达式保留变量引用
                         if (sNewExpress != null && sNewExpress.Length > 0)
                         {
-                            // The script's XPath is overwritten in place, so after the first
-                            // Evaluate the original text with variable references is lost; a
-                            // second Evaluate or ToXmlNode sees the substituted text.
-                            xpath.Value = sNewExpress;
+                            XPath compiled = new XPath(sNewExpress);
+                            compiled.NameSpaces = xpath.NameSpaces;
+                            _compiledScript = compiled;
                         }
                     }
                     return true;
@@ -145,7 +149,7 @@ namespace SelsaRo.AIF.MOM.MOMMessageFilter
             }
             if (Compile())
             {
-                return _script.Interpreter.Evaluate(_script.Script, _commonDataObj);
+                return _script.Interpreter.Evaluate(_compiledScript, _commonDataObj);
             }
             // Returns false when compilation fails, but null when there is no script or
             // interpreter, so callers must handle both.

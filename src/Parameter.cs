@@ -277,9 +277,8 @@ namespace SelsaRo.AIF.MOM.MOMMessageFilter
             SourceType = EnumUtil.ToEnumParamSourceTypeFromString(node.Attributes["source"].Value);
             if (SourceType == EnumParamSourceType.Const)
             {
-                // InnerXml keeps any markup inside the element, while ToXmlNode writes the value
-                // back as escaped text.
-                _sValue = node.InnerXml;
+                // The element's text, as ToXmlNode writes it back.
+                _sValue = node.InnerText;
             }
             else
             {

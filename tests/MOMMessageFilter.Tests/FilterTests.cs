@@ -69,6 +69,13 @@ namespace SelsaRo.AIF.MOM.MOMMessageFilter.Tests
             string filter = Filter("<variable id='id' source='message-part'><message-part><xpath value='/order/@id'/></message-part></variable>",
                 "//*[@id='$id$' and @region='EU']");
             Assert.Equal(true, Evaluate(filter, Order));
+            XmlDocument message = Xml(Order);
+            ConditionExpressionsFilter again = new ConditionExpressionsFilter(message);
+            Assert.True(again.Init(Xml(filter)));
+            again.Evaluate();
+            message.DocumentElement.SetAttribute("id", "8");
+            Assert.Equal(true, again.Evaluate());
+            Assert.Contains("$id$", again.ToXmlNode(new XmlDocument()).OuterXml);
         }
 
         [Fact]
@@ -76,6 +83,8 @@ namespace SelsaRo.AIF.MOM.MOMMessageFilter.Tests
         {
             Assert.Equal(true, Evaluate(CustomVariableFilter, Order));
             Assert.Equal(false, Evaluate(CustomVariableFilter, Order.Replace(">3<", ">4<")));
+            Assert.Equal(true, Evaluate(CustomVariableFilter.Replace("index='1'", "index='9'").Replace("index='2'", "index='10'"), Order));
+            Assert.Equal(true, Evaluate(CustomVariableFilter.Replace(">A-<", ">A&amp;<"), Order.Replace("A-6", "A&amp;6")));
         }
 
         [Fact]
@@ -106,6 +115,9 @@ namespace SelsaRo.AIF.MOM.MOMMessageFilter.Tests
                 Assert.True(filter.Init(Xml(filterXml)));
                 Assert.Equal(true, Reload(filter, Order));
             }
+            ConditionExpressionsFilter marked = new ConditionExpressionsFilter(Xml(Order));
+            Assert.True(marked.Init(Xml(CustomInterpreterFilter.Replace(">order<", "><a>x &amp; y</a><"))));
+            Assert.Contains("<script><a>x &amp; y</a></script>", marked.ToXmlNode(new XmlDocument()).OuterXml);
 
             Expression expression = new Expression(new CommonDatas(Xml("<x/>")));
             XPath xpath = new XPath("/a:order");
