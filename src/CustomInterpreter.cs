@@ -58,8 +58,8 @@ namespace SelsaRo.AIF.MOM.MOMMessageFilter
                     // Fails when there is no momExtendInterface child, even if the base attributes
                     // loaded.
                     ComType = ComInvokingTypeEnumUtilities.ToComInvokingTypeFromString(interfaceNode.Attributes["type"].Value);
-                    XmlNodeList NodeList = interfaceNode.SelectNodes("interfaceInfo");
-                    foreach (XmlNode interfaceInfoNode in NodeList)
+                    XmlNodeList interfaceInfoNodeList = interfaceNode.SelectNodes("interfaceInfo");
+                    foreach (XmlNode interfaceInfoNode in interfaceInfoNodeList)
                     {
                         if (interfaceInfoNode.NodeType == XmlNodeType.Element)
                         {

@@ -152,10 +152,10 @@ namespace SelsaRo.AIF.MOM.MOMMessageFilter
 					Parameter param = _paramList.GetByIndex(i) as Parameter;
 					if (param != null)
 					{
-						XmlNode node2 = param.ToXmlNode(dom);
-						if (node2 != null)
+						XmlNode paramNode = param.ToXmlNode(dom);
+						if (paramNode != null)
 						{
-                            xmlParamList.AppendChild(node2);
+                            xmlParamList.AppendChild(paramNode);
 						}
 					}
 				}
@@ -164,19 +164,19 @@ namespace SelsaRo.AIF.MOM.MOMMessageFilter
 
             // Always written, even with no entries, since Init fails without this element.
             XmlElement xmlExtendInterface = dom.CreateElement("momExtendInterface");
-            XmlAttribute xa1 = dom.CreateAttribute("type");
-            xa1.Value = ComInvokingTypeEnumUtilities.ToStringFromComInvokingType(this.ComType);
-            xmlExtendInterface.Attributes.Append(xa1);
+            XmlAttribute attrType = dom.CreateAttribute("type");
+            attrType.Value = ComInvokingTypeEnumUtilities.ToStringFromComInvokingType(this.ComType);
+            xmlExtendInterface.Attributes.Append(attrType);
             foreach (object key in this.InterfaceInfos.Keys)
             {
                 XmlElement xmlinterfaceInfo = dom.CreateElement("interfaceInfo");
-                XmlAttribute xa2 = dom.CreateAttribute("name");
+                XmlAttribute attrName = dom.CreateAttribute("name");
                 // Keys and values must be strings or these casts throw.
-                xa2.Value = (string)key;
-                XmlAttribute xa3 = dom.CreateAttribute("value");
-                xa3.Value = (string)this.InterfaceInfos[key];
-                xmlinterfaceInfo.Attributes.Append(xa2);
-                xmlinterfaceInfo.Attributes.Append(xa3);
+                attrName.Value = (string)key;
+                XmlAttribute attrValue = dom.CreateAttribute("value");
+                attrValue.Value = (string)this.InterfaceInfos[key];
+                xmlinterfaceInfo.Attributes.Append(attrName);
+                xmlinterfaceInfo.Attributes.Append(attrValue);
                 xmlExtendInterface.AppendChild(xmlinterfaceInfo);
             }
             xmlCustom.AppendChild(xmlExtendInterface);

@@ -71,17 +71,17 @@ namespace SelsaRo.AIF.MOM.MOMMessageFilter
 			else if(_script!=null && _script is XPath)
 			{
 				XPath xpath = _script as XPath;
-				XmlNode node = xpath.ToXmlNode(dom);
-				if (node != null)
+				XmlNode xpathNode = xpath.ToXmlNode(dom);
+				if (xpathNode != null)
 				{
-					xmlScript.AppendChild(node);
+					xmlScript.AppendChild(xpathNode);
 				}
 			}
 			xmlExpressionScript.AppendChild(xmlScript);
-			XmlNode node2 = _interpreter.ToXmlNode(dom);
-			if (node2 != null)
+			XmlNode interpreterNode = _interpreter.ToXmlNode(dom);
+			if (interpreterNode != null)
 			{
-				xmlExpressionScript.AppendChild(node2);
+				xmlExpressionScript.AppendChild(interpreterNode);
 			}
 			return xmlExpressionScript;
 		}

@@ -142,10 +142,10 @@ namespace SelsaRo.AIF.MOM.MOMMessageFilter
             // The "value" attribute is required and a missing one throws. Namespaces add to any
             // already present, so calling Init twice merges the lists.
             _sXPath = node.Attributes["value"].Value;
-            XmlNodeList XmlNSList = node.SelectNodes("namespaces/ns");
-            if (XmlNSList != null)
+            XmlNodeList nsNodeList = node.SelectNodes("namespaces/ns");
+            if (nsNodeList != null)
             {
-                foreach (XmlNode nsNode in XmlNSList)
+                foreach (XmlNode nsNode in nsNodeList)
                 {
                     string sPrefix = nsNode.Attributes["prefix"].Value;
                     string sNSValue = nsNode.Attributes["value"].Value;
