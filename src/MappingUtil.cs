@@ -33,8 +33,7 @@ namespace SelsaRo.AIF.MOM.MOMMessageFilter
 			if(_iLength>2)
 			{
 				Queue queue = new Queue();
-				int iStartIndex = 0;
-				TryDo(iStartIndex,queue);
+				TryDo(0,queue);
 				if(queue==null)
 				{
 					return _sExpression;

@@ -105,7 +105,6 @@ namespace SelsaRo.AIF.MOM.MOMMessageFilter
                         XPathExpression exp = _commonDataObj.GetXPathExpression(_xPath);
                         if ( exp != null )
                         {
-                            string sValue = "";
                             if (exp.ReturnType == XPathResultType.NodeSet)
                             {
                                 XPathNodeIterator nodeIterator = _commonDataObj.XPathNav.Select(exp);
@@ -114,8 +113,7 @@ namespace SelsaRo.AIF.MOM.MOMMessageFilter
                                 if (nodeIterator.Count > 0)
                                 {
                                     nodeIterator.MoveNext();
-                                    sValue = nodeIterator.Current.Value;
-                                    return ConvertData(sValue);
+                                    return ConvertData(nodeIterator.Current.Value);
                                 }
                                 return null;
                             }
@@ -212,8 +210,7 @@ namespace SelsaRo.AIF.MOM.MOMMessageFilter
         /// <returns>输出数据字符串类型</returns>
         public string ConvertDataType(Type t)
         {
-            string sClsFullName = t.FullName;
-            return ConvertDataType(sClsFullName);
+            return ConvertDataType(t.FullName);
         }
 
         /// <summary>

@@ -117,7 +117,7 @@ namespace SelsaRo.AIF.MOM.MOMMessageFilter
                     return false;
                 }
 
-                object objReturn = nav.Evaluate(exp);
+                nav.Evaluate(exp);
                 return true;
             }
             catch
