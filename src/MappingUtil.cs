@@ -54,19 +54,19 @@ namespace SelsaRo.AIF.MOM.MOMMessageFilter
 		{
 			// Appends segments from iStartIndex onward. A '$' with no closing partner stays in the
 			// trailing literal text.
-			int iBeginFlagIndex = _sExpression.IndexOf('$', iStartIndex);
+			int iBeginFlagIndex = _sExpression.IndexOf(BEGIN_CHAR, iStartIndex);
 			if (iBeginFlagIndex < 0)
 			{
 				BuildNormalSeg(iStartIndex,queue);
 				return;
 			}
-			int iEndFlagIndex = _sExpression.IndexOf('$', iBeginFlagIndex + 1);
+			int iEndFlagIndex = _sExpression.IndexOf(END_CHAR, iBeginFlagIndex + 1);
 			if(iEndFlagIndex<0)
 			{
 				BuildNormalSeg(iStartIndex,queue);
 				return;
 			}
-			int iNextBeginFlagIndex = _sExpression.LastIndexOf('$', iEndFlagIndex-1);
+			int iNextBeginFlagIndex = _sExpression.LastIndexOf(BEGIN_CHAR, iEndFlagIndex-1);
 			int iBlankIndex = _sExpression.IndexOf(BLANK, iNextBeginFlagIndex,iEndFlagIndex-iNextBeginFlagIndex+1);
 			
 			//if($12$+$34$) $12$+$34$不应该为一个整体
